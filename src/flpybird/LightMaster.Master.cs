@@ -1,0 +1,21 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using DevExpress.Data;
+using DevExpress.Web;
+
+namespace flpybird
+{
+    public partial class LightMaster : System.Web.UI.MasterPage
+    {
+        /// <summary>
+        /// No per-request work; the layout is entirely in markup.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}
