@@ -24,8 +24,9 @@ namespace FlappyBirdWebApp
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Setup runs only on the first GET; postbacks keep the control state and the button
-            // handlers reload the grid themselves.
+            // The client functions are registered on every request, since each response calls
+            // them; setup runs only on the first GET, and the button handlers reload the grid.
+            RegisterClientScripts();
             if (!IsPostBack)
             {
                 InitializePage();
@@ -43,7 +44,7 @@ namespace FlappyBirdWebApp
                 if (hdnCurrentScore != null)
                 {
                     // Resetting registers a startup call to resetScore(), which
-                    // RegisterClientScripts defines later in this same request.
+                    // RegisterClientScripts defined earlier in this same request.
                     ResetCurrentScore();
                 }
                 else
@@ -53,9 +54,6 @@ namespace FlappyBirdWebApp
 
                 // Skor verilerini yükle
                 LoadScoreData();
-
-                // JavaScript fonksiyonlarını kaydet
-                RegisterClientScripts();
             }
             catch (System.Exception ex)
             {
@@ -141,6 +139,7 @@ namespace FlappyBirdWebApp
                 // Skoru kaydet
                 if (SaveScore(validationResult.PlayerName, validationResult.Score))
                 {
+                    ((flpybird.Global_asax)Context.ApplicationInstance).UpdateGameStats(validationResult.Score);
                     HandleSuccessfulSave();
                 }
                 else

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.Security;
 using System.Web.UI.HtmlControls;
-using DevExpress.Data;
 using DevExpress.Web;
 
 namespace flpybird

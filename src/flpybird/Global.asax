@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="flpybird.Global_asax" Language="C#" %>
