@@ -91,8 +91,12 @@ namespace flpybird
                 
                 Server.ClearError();
                 
-                // Flappy Bird error sayfasına yönlendir
-                Response.Redirect("~/Error.aspx", false);
+                // Flappy Bird error sayfasına yönlendir; callback isteğinde sayfa yönlendirmesi
+                // istemciye ulaşmaz, yönlendirme callback sonucuyla gönderilir
+                if (Context.Handler is System.Web.UI.Page page && page.IsCallback)
+                    ASPxWebControl.RedirectOnCallback("~/Error.aspx");
+                else
+                    Response.Redirect("~/Error.aspx", false);
             }
         }
 

@@ -2,6 +2,7 @@
 // DevExpress; it holds only the members that the site's code and markup use, and each control
 // hands its rendering to the ASP.NET control that already does that work.
 using System;
+using System.Web;
 using System.Web.UI.WebControls;
 
 namespace DevExpress.Web
@@ -14,6 +15,17 @@ namespace DevExpress.Web
 #pragma warning restore 67
 
         public static string GlobalTheme { get; set; }
+
+        /// <summary>
+        /// Sends a callback's client to url: the stand-in has no client script of its own, so the
+        /// callback's response is replaced by the url alone.
+        /// </summary>
+        public static void RedirectOnCallback(string url)
+        {
+            HttpResponse response = HttpContext.Current.Response;
+            response.Clear();
+            response.Write(VirtualPathUtility.ToAbsolute(url));
+        }
     }
 
     public class ASPxLabel : Label { }
