@@ -87,6 +87,7 @@ namespace FlappyBird.Tests
 
         string Read(HttpResponseMessage response)
         {
+            response.EnsureSuccessStatusCode();
             Location = response.RequestMessage.RequestUri;
             return Html = response.Content.ReadAsStringAsync().Result;
         }
