@@ -55,7 +55,7 @@ namespace FlappyBirdWebApp
                 // Skor verilerini yükle
                 LoadScoreData();
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 // Hata durumunda kullanıcıya bilgi ver
                 LogError("Page initialization error", ex);
@@ -108,7 +108,7 @@ namespace FlappyBirdWebApp
                 // response.
                 ScriptManager.RegisterStartupScript(this, this.GetType(), "gameScripts", scriptCode, true);
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Register client scripts error", ex);
             }
@@ -147,7 +147,7 @@ namespace FlappyBirdWebApp
                     ShowAlert("Skor kaydedilirken bir hata oluştu. Lütfen tekrar deneyin.");
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Score save error", ex);
                 ShowAlert("Beklenmeyen bir hata oluştu. Lütfen tekrar deneyin.");
@@ -163,7 +163,7 @@ namespace FlappyBirdWebApp
             {
                 ClearAllScores();
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Clear scores error", ex);
                 ShowAlert("Skorlar temizlenirken bir hata oluştu.");
@@ -259,7 +259,7 @@ namespace FlappyBirdWebApp
 
                 return true;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Save score error", ex);
                 return false;
@@ -269,9 +269,9 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// Session'dan skorları getir (ilk kez ise örnek verilerle doldur)
         /// </summary>
-        private System.Collections.Generic.List<ScoreEntry> GetScoresFromSession()
+        private List<ScoreEntry> GetScoresFromSession()
         {
-            var scores = Session[SCORES_SESSION_KEY] as System.Collections.Generic.List<ScoreEntry>;
+            var scores = Session[SCORES_SESSION_KEY] as List<ScoreEntry>;
             
             // A missing list, including after Clear, is reseeded with sample data, so the board is
             // never empty.
@@ -290,12 +290,12 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// Başlangıç örnek verileri
         /// </summary>
-        private System.Collections.Generic.List<ScoreEntry> GetInitialSampleData()
+        private List<ScoreEntry> GetInitialSampleData()
         {
             // Dates are relative to now; e.g. the 25-point entry dates from 5 days ago, and the
             // last three fall just under 7 days ago.
             var weekAgo = DateTime.Now.AddDays(-7);
-            return new System.Collections.Generic.List<ScoreEntry>()
+            return new List<ScoreEntry>()
             {
                 new ScoreEntry { PlayerName = "Pro Gamer 🎮", Score = 25, PlayDate = weekAgo.AddDays(2) },
                 new ScoreEntry { PlayerName = "Flappy Master", Score = TOP_SCORES_TO_DISPLAY, PlayDate = weekAgo.AddDays(3) },
@@ -365,7 +365,7 @@ namespace FlappyBirdWebApp
                     ShowScoreCountInfo(scores.Count);
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Load score data error", ex);
                 // ex.Message is shown to the user in this path.
@@ -379,7 +379,7 @@ namespace FlappyBirdWebApp
                         gvScores.DataSource = CreateScoreDataTable();
                         gvScores.DataBind();
                     }
-                    catch (System.Exception bindEx)
+                    catch (Exception bindEx)
                     {
                         LogError("GridView bind error", bindEx);
                     }
@@ -390,9 +390,9 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// Score DataTable oluştur
         /// </summary>
-        private System.Data.DataTable CreateScoreDataTable()
+        private DataTable CreateScoreDataTable()
         {
-            var table = new System.Data.DataTable();
+            var table = new DataTable();
             table.Columns.Add("Rank", typeof(string));
             table.Columns.Add("PlayerName", typeof(string));
             table.Columns.Add("Score", typeof(int));
@@ -404,7 +404,7 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// Score tablosunu doldur
         /// </summary>
-        private void PopulateScoreTable(System.Data.DataTable table, System.Collections.Generic.List<ScoreEntry> scores)
+        private void PopulateScoreTable(DataTable table, List<ScoreEntry> scores)
         {
             for (int i = 0; i < scores.Count; i++)
             {
@@ -510,12 +510,12 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// Hata loglamak için
         /// </summary>
-        private void LogError(string context, System.Exception ex)
+        private void LogError(string context, Exception ex)
         {
             try
             {
                 var errorDetails = $"{context}: {ex.Message}\nStackTrace: {ex.StackTrace}";
-                System.Diagnostics.Debug.WriteLine(errorDetails);
+                Debug.WriteLine(errorDetails);
             }
             catch
             {
@@ -540,7 +540,7 @@ namespace FlappyBirdWebApp
 
                 return playerScores.Any() ? playerScores.Max(s => s.Score) : 0;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Get player best score error", ex);
                 return 0;
@@ -550,7 +550,7 @@ namespace FlappyBirdWebApp
         /// <summary>
         /// En iyi skorları getir
         /// </summary>
-        public System.Collections.Generic.List<ScoreEntry> GetTopScores(int count = 10)
+        public List<ScoreEntry> GetTopScores(int count = 10)
         {
             try
             {
@@ -562,10 +562,10 @@ namespace FlappyBirdWebApp
                     .Take(count)
                     .ToList();
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LogError("Get top scores error", ex);
-                return new System.Collections.Generic.List<ScoreEntry>();
+                return new List<ScoreEntry>();
             }
         }
     }
