@@ -15,10 +15,6 @@ namespace FlappyBirdWebApp
         /// Stored list cap; any entry past the top 50 by score is dropped on each save.
         /// </summary>
         private const int MAX_SCORES_TO_KEEP = 50;
-        /// <summary>
-        /// Also used as the "Flappy Master" sample score, so changing it alters the sample data as
-        /// well.
-        /// </summary>
         private const int TOP_SCORES_TO_DISPLAY = 20;
         private const string SCORES_SESSION_KEY = "FlappyScores";
 
@@ -298,7 +294,7 @@ namespace FlappyBirdWebApp
             return new List<ScoreEntry>()
             {
                 new ScoreEntry { PlayerName = "Pro Gamer 🎮", Score = 25, PlayDate = weekAgo.AddDays(2) },
-                new ScoreEntry { PlayerName = "Flappy Master", Score = TOP_SCORES_TO_DISPLAY, PlayDate = weekAgo.AddDays(3) },
+                new ScoreEntry { PlayerName = "Flappy Master", Score = 20, PlayDate = weekAgo.AddDays(3) },
                 new ScoreEntry { PlayerName = "Bird Whisperer", Score = 18, PlayDate = weekAgo.AddDays(4) },
                 new ScoreEntry { PlayerName = "Sky Walker ⭐", Score = 15, PlayDate = weekAgo.AddDays(5) },
                 new ScoreEntry { PlayerName = "Wing Commander", Score = 12, PlayDate = weekAgo.AddDays(6) },
