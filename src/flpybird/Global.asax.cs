@@ -150,8 +150,6 @@ namespace flpybird
                 {
                     Application["FlappyBird_ActivePlayers"] = activePlayers - 1;
                 }
-                // The log line below reuses the value read before the decrement, so a zero count
-                // logs as -1.
                 Application.UnLock();
                 
                 // Session istatistiklerini log'la
